@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using TalviMex.Control;
 using TalviMex.Manager;
 using TalviMex.Math;
+using FunctionEntry = MainForm.ItemRecord;
 
 /// <summary>
 /// Lets the user pick a built-in function and previews its definition.

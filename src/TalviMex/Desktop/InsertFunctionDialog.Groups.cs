@@ -1,0 +1,11 @@
+using System;
+
+namespace TalviMex.Desktop
+{
+    public partial class InsertFunctionDialog
+    {
+        private void listBox2_SelectedIndexChanged(object sender, EventArgs e)
+        {
+        }
+    }
+}
