@@ -187,13 +187,13 @@ namespace TalviMex.Desktop
                     +GlobalParams.ArgumentsSeparator+"1"+GlobalParams.ArgumentsSeparator+"3"+GlobalParams.ArgumentsSeparator+"2)", "="},
                 { "e", "—" },
                 {Functions.Mat+"(1"+GlobalParams.ArgumentsSeparator+"2"+GlobalParams.ArgumentsSeparator+"3"
-                    +GlobalParams.ArgumentsSeparator+"3"+GlobalParams.ArgumentsSeparator+"3"+GlobalParams.ArgumentsSeparator+"1)"+GlobalParams.ArgumentsSeparator+Functions.Mat
+                    +GlobalParams.ArgumentsSeparator+"3"+GlobalParams.ArgumentsSeparator+"1)"+GlobalParams.ArgumentsSeparator+Functions.Mat
                     +"(2"+GlobalParams.ArgumentsSeparator+"3"+GlobalParams.ArgumentsSeparator+"4"+GlobalParams.ArgumentsSeparator+"3"+GlobalParams.ArgumentsSeparator+"1)"+GlobalParams.ArgumentsSeparator+"1"+GlobalParams.DecimalSymbol+"5", "=" },
                         { Functions.Mat+"(1"+GlobalParams.ArgumentsSeparator+"2"+GlobalParams.ArgumentsSeparator+"3"
-                    +GlobalParams.ArgumentsSeparator+"3"+GlobalParams.ArgumentsSeparator+"3"+GlobalParams.ArgumentsSeparator+"1)"+GlobalParams.ArgumentsSeparator+Functions.Mat
+                    +GlobalParams.ArgumentsSeparator+"3"+GlobalParams.ArgumentsSeparator+"1)"+GlobalParams.ArgumentsSeparator+Functions.Mat
                     +"(2"+GlobalParams.ArgumentsSeparator+"3"+GlobalParams.ArgumentsSeparator+"4"+GlobalParams.ArgumentsSeparator+"3"+GlobalParams.ArgumentsSeparator+"1)"+GlobalParams.ArgumentsSeparator+"1"+GlobalParams.DecimalSymbol+"5", "=" },
                                                 { Functions.Mat+"(1"+GlobalParams.ArgumentsSeparator+"2"+GlobalParams.ArgumentsSeparator+"3"
-                    +GlobalParams.ArgumentsSeparator+"3"+GlobalParams.ArgumentsSeparator+"3"+GlobalParams.ArgumentsSeparator+"1)"+GlobalParams.ArgumentsSeparator+Functions.Mat
+                    +GlobalParams.ArgumentsSeparator+"3"+GlobalParams.ArgumentsSeparator+"1)"+GlobalParams.ArgumentsSeparator+Functions.Mat
                     +"(2"+GlobalParams.ArgumentsSeparator+"3"+GlobalParams.ArgumentsSeparator+"4"+GlobalParams.ArgumentsSeparator+"3"+GlobalParams.ArgumentsSeparator+"1)"+GlobalParams.ArgumentsSeparator+"1"+GlobalParams.DecimalSymbol+"5", "=" },
 
 
