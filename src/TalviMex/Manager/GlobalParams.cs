@@ -37,6 +37,7 @@ namespace TalviMex.Manager
         public string FileName;
         public string Shortcut;
         public MetaInfo MetaInfo = new MetaInfo();
+        public System.Collections.Generic.List<string> Lines = new System.Collections.Generic.List<string>();
     }
 
     public class MetaInfo
@@ -46,6 +47,13 @@ namespace TalviMex.Manager
 
     public static class DataFiles
     {
+        public static DataFile Load(string fileName)
+        {
+            DataFile f = new DataFile();
+            f.Lines.AddRange(System.IO.File.ReadAllLines(fileName));
+            return f;
+        }
+
         public static System.Collections.Generic.List<DataFile> LoadFilesInfo(string folder)
         {
             return new System.Collections.Generic.List<DataFile>();

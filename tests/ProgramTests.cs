@@ -1,0 +1,95 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using TalviMex.Desktop;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace TalviMex.Tests
+{
+    public class ProgramTests
+    {
+        private const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
+
+        [Fact]
+        public void CommandLineModeWritesEachResultAndGoesOnPastAnError()
+        {
+            TextWriter console = Console.Out;
+            StringWriter output = new StringWriter();
+            Console.SetOut(output);
+            try
+            {
+                typeof(ArgumentRunner).Assembly.EntryPoint.Invoke(null, new object[] { new[] { "1904689316", "2+3", "2+", "2*3" } });
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            string[] lines = output.ToString().Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
+            Assert.Equal(3, lines.Length);
+            Assert.Equal("2+3 = 5", lines[0]);
+            Assert.StartsWith("2+: ", lines[1]);
+            Assert.Equal("2·3 = 6", lines[2]);
+        }
+
+        [Fact]
+        public void MainWindowOpensFilesAndPutsEachDialogsResultAtTheCaret()
+        {
+            string file = Path.GetTempFileName();
+            File.WriteAllLines(file, new[] { "Title: Sample", "", "1+2", "x←3" });
+            using (MainForm form = new MainForm(new[] { file }))
+            {
+                form.Show();
+                TextBox worksheet = (TextBox)typeof(MainForm).GetField("worksheet", Private).GetValue(form);
+                Assert.Equal("1+2" + Environment.NewLine + "x←3" + Environment.NewLine, worksheet.Text);
+
+                worksheet.Select(worksheet.Text.Length, 0);
+                Assert.IsType<InsertOperators>(Click(form, "InsertOperator_Click"));
+                Assert.EndsWith(Environment.NewLine + "≡", worksheet.Text);
+
+                worksheet.Text = "";
+                Assert.IsType<InsertFunctionDialog>(Click(form, "InsertFunction_Click"));
+                Assert.Matches(@"^\w+\(;*\)$", worksheet.Text);
+
+                worksheet.Text = "";
+                Assert.IsType<SnippetsManager>(Click(form, "Snippets_Click", dialog => ((SnippetsManager)dialog).InsertInsideArea = true));
+                string[] lines = worksheet.Text.Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
+                Assert.Matches(@"^\[.+\]$", lines[0]);
+                Assert.Equal("[/" + lines[0].Substring(1), lines[lines.Length - 1]);
+                Assert.True(lines.Length > 2);
+            }
+            File.Delete(file);
+        }
+
+        /// <summary>
+        /// Runs a command of the main window and confirms the dialog it opens; returns that dialog.
+        /// </summary>
+        private static Form Click(MainForm form, string handler, Action<Form> prepare = null)
+        {
+            Form shown = null;
+            using (Timer timer = new Timer())
+            {
+                timer.Interval = 100;
+                timer.Tick += delegate
+                {
+                    foreach (Form open in Application.OpenForms)
+                    {
+                        if (open != form && open.Visible && shown == null)
+                        {
+                            shown = open;
+                            timer.Stop();
+                            if (prepare != null)
+                                prepare(open);
+                            open.DialogResult = DialogResult.OK;
+                        }
+                    }
+                };
+                timer.Start();
+                typeof(MainForm).GetMethod(handler, Private).Invoke(form, new object[] { null, EventArgs.Empty });
+            }
+            return shown;
+        }
+    }
+}
