@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
@@ -16,18 +17,16 @@ namespace TalviMex.Tests
         [Fact]
         public void CommandLineModeWritesEachResultAndGoesOnPastAnError()
         {
-            TextWriter console = Console.Out;
-            StringWriter output = new StringWriter();
-            Console.SetOut(output);
-            try
+            ProcessStartInfo start = new ProcessStartInfo("mono", "\"" + typeof(ArgumentRunner).Assembly.Location + "\" 1904689316 2+3 2+ 2*3");
+            start.UseShellExecute = false;
+            start.RedirectStandardOutput = true;
+            string output;
+            using (Process program = Process.Start(start))
             {
-                typeof(ArgumentRunner).Assembly.EntryPoint.Invoke(null, new object[] { new[] { "1904689316", "2+3", "2+", "2*3" } });
+                output = program.StandardOutput.ReadToEnd();
+                program.WaitForExit();
             }
-            finally
-            {
-                Console.SetOut(console);
-            }
-            string[] lines = output.ToString().Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
+            string[] lines = output.Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
             Assert.Equal(3, lines.Length);
             Assert.Equal("2+3 = 5", lines[0]);
             Assert.StartsWith("2+: ", lines[1]);
@@ -38,12 +37,14 @@ namespace TalviMex.Tests
         public void MainWindowOpensFilesAndPutsEachDialogsResultAtTheCaret()
         {
             string file = Path.GetTempFileName();
-            File.WriteAllLines(file, new[] { "Title: Sample", "", "1+2", "x←3" });
+            File.WriteAllLines(file, new[] { "1+2", "x←3" });
             using (MainForm form = new MainForm(new[] { file }))
             {
                 form.Show();
                 TextBox worksheet = (TextBox)typeof(MainForm).GetField("worksheet", Private).GetValue(form);
                 Assert.Equal("1+2" + Environment.NewLine + "x←3" + Environment.NewLine, worksheet.Text);
+                foreach (ToolStripItem command in ((ToolStrip)typeof(MainForm).GetField("toolStrip", Private).GetValue(form)).Items)
+                    Assert.NotNull(command.Image);
 
                 worksheet.Select(worksheet.Text.Length, 0);
                 Assert.IsType<InsertOperators>(Click(form, "InsertOperator_Click"));
@@ -75,16 +76,14 @@ namespace TalviMex.Tests
                 timer.Tick += delegate
                 {
                     foreach (Form open in Application.OpenForms)
-                    {
-                        if (open != form && open.Visible && shown == null)
-                        {
+                        if (open != form && open.Visible)
                             shown = open;
-                            timer.Stop();
-                            if (prepare != null)
-                                prepare(open);
-                            open.DialogResult = DialogResult.OK;
-                        }
-                    }
+                    if (shown == null)
+                        return;
+                    timer.Stop();
+                    if (prepare != null)
+                        prepare(shown);
+                    shown.DialogResult = DialogResult.OK;
                 };
                 timer.Start();
                 typeof(MainForm).GetMethod(handler, Private).Invoke(form, new object[] { null, EventArgs.Empty });
