@@ -17,7 +17,7 @@ namespace TalviMex.Tests
         [Fact]
         public void CommandLineModeWritesEachResultAndGoesOnPastAnError()
         {
-            ProcessStartInfo start = new ProcessStartInfo("mono", "\"" + typeof(ArgumentRunner).Assembly.Location + "\" 1904689316 2+3 2+ 2*3");
+            ProcessStartInfo start = new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TalviMex.exe") + "\" 1904689316 2+3 2+ 2*3");
             start.UseShellExecute = false;
             start.RedirectStandardOutput = true;
             string output;
