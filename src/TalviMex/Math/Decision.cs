@@ -8,9 +8,15 @@ namespace TalviMex.Math
     /// </summary>
     public static partial class Decision
     {
+        /// <summary>
+        /// Evaluates postfix terms over complex numbers and matrices; names are read from the
+        /// store. Unknown names, functions or operators and wrong arguments throw.
+        /// </summary>
         public static Result NumericCalculation(Term[] terms, ref Store store)
         {
-            throw new NotImplementedException();
+            if (store == null)
+                store = new Store();
+            return new Result(new NumericEvaluator(store).Evaluate(terms));
         }
     }
 }
