@@ -74,7 +74,7 @@ namespace TalviMex.Math
             switch (name)
             {
                 case "if":
-                    return Eval(args[0]).Number != Complex.Zero ? Eval(args[1]) : Eval(args[2]);
+                    return NumericFunctions.Num(Eval(args[0])) != Complex.Zero ? Eval(args[1]) : Eval(args[2]);
                 case "sum":
                 case "product":
                     return Series(name == "sum", args);
@@ -108,8 +108,9 @@ namespace TalviMex.Math
             Value a = Eval(args[0]);
             if (args.Length == 1)
             {
+                // 0 - z, not -z: a negative zero imaginary part would flip the branch of powers and logarithms.
                 if (op == "-")
-                    return a.IsMatrix ? new Value(-a.Matrix) : new Value(-a.Number);
+                    return a.IsMatrix ? new Value(a.Matrix.Map(z => Complex.Zero - z)) : new Value(Complex.Zero - a.Number);
                 if (op == "!")
                 {
                     double x = NumericFunctions.Real(a);
