@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using TalviMex.Manager;
 
@@ -256,28 +255,21 @@ namespace TalviMex.Math
         }
 
         /// <summary>
-        /// The real value of a closed tree, from the numeric engine's decimal result.
+        /// The real value of a closed tree, from the numeric engine.
         /// </summary>
         private bool TryReal(SymbolicNode n, out double value)
         {
-            value = 0;
+            value = n.Exact ? (double)n.Num / n.Den : 0;
             if (n.Exact)
-            {
-                value = (double)n.Num / n.Den;
                 return true;
-            }
             try
             {
                 List<Term> terms = new List<Term>();
                 n.ToTerms(terms);
                 Store context = store;
-                Term[] result = Decision.NumericCalculation(terms.ToArray(), ref context).obj.ToTerms(15, 100);
-                bool negative = result.Length == 2 && result[1].Value == "-" && result[1].ArgsCount == 1;
-                if (result[0].Type != TermType.Number || result.Length != (negative ? 2 : 1))
-                    return false;
-                value = double.Parse(result[0].Value.Replace(GlobalParams.DecimalSymbol, '.'), CultureInfo.InvariantCulture);
-                value = negative ? -value : value;
-                return true;
+                Value result = Decision.NumericCalculation(terms.ToArray(), ref context).obj;
+                value = result.Number.Real;
+                return !result.IsMatrix && System.Math.Abs(result.Number.Imaginary) <= 1e-12 * System.Math.Max(1, System.Math.Abs(value));
             }
             catch (Exception)
             {
