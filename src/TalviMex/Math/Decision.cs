@@ -14,8 +14,6 @@ namespace TalviMex.Math
         /// </summary>
         public static Result NumericCalculation(Term[] terms, ref Store store)
         {
-            if (store == null)
-                store = new Store();
             return new Result(new NumericEvaluator(store).Evaluate(terms));
         }
     }
