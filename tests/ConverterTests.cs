@@ -16,6 +16,7 @@ namespace TalviMex.Tests
         [InlineData("(1/{n!})", "1 n ! /")]
         [InlineData("f(a;b+c)+g()", "a b c + f g +")]
         [InlineData("x≤1&~y|z", "x 1 ≤ y ~ & z |")]
+        [InlineData("+a·b", "a + b *")]
         public void ParsesIntoPostfixByPriority(string text, string postfix)
         {
             Assert.Equal(postfix, string.Join(" ", (object[])Converter.ToTerms(text)));

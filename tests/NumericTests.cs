@@ -136,6 +136,29 @@ namespace TalviMex.Tests
             Assert.Equal(result, Eval(text));
         }
 
+        /// <summary>
+        /// The operator dialog's comparison, bitwise, remainder, unary plus and matrix power operators.
+        /// </summary>
+        [Theory]
+        [InlineData("3<4", "1")]
+        [InlineData("3>4", "0")]
+        [InlineData("4≤3", "0")]
+        [InlineData("3≥3", "1")]
+        [InlineData("3≠4", "1")]
+        [InlineData("if(" + A + "≠" + A + ";2;3)", "3")]
+        [InlineData("5|3", "7")]
+        [InlineData("5¤3", "6")]
+        [InlineData("5&3", "1")]
+        [InlineData("~5", "-6")]
+        [InlineData("7%3", "1")]
+        [InlineData("+3", "3")]
+        [InlineData(A + "^2", "mat(7;10;15;22;2;2)")]
+        [InlineData(A + "^-1", "mat(-2;1;1.5;-0.5;2;2)")]
+        public void EvaluatesComparisonBitwiseAndMatrixPowerOperators(string text, string result)
+        {
+            Assert.Equal(result, Eval(text));
+        }
+
         [Theory]
         [InlineData("2/3", 4, 15, "0.6667")]
         [InlineData("-0.00001", 4, 15, "0")]
@@ -160,7 +183,11 @@ namespace TalviMex.Tests
         [InlineData("mat(1;2;2;1)+mat(1;2;1;2)", "sizes 2×1 and 1×2")]
         [InlineData("mat(1;2;2;1)*mat(1;2;2;1)", "sizes 2×1 and 2×1")]
         [InlineData("y+1", "Unknown name 'y'")]
-        [InlineData("1<2", "Unknown operator '<'")]
+        [InlineData("i<1", "A real number is expected")]
+        [InlineData("2.5|1", "An integer is expected, not 2.5")]
+        [InlineData(A + "^0.5", "An integer is expected, not 0.5")]
+        [InlineData(M23 + "^2", "Only a square matrix has powers, not a 2×3 one")]
+        [InlineData("2^" + A, "A number is expected, not a 2×2 matrix")]
         public void RejectsBadFormulas(string text, string message)
         {
             Assert.Contains(message, Assert.ThrowsAny<Exception>(() => Calc(text)).Message);

@@ -10,8 +10,8 @@ namespace TalviMex.Math
     /// </summary>
     public static class Converter
     {
-        private const string Binary = "+-*/^≡≠<>≤≥←=—|¤&%±†";
-        private const string Unary = "-~±%";
+        private const string Binary = "+-*/^≡≠<>≤≥←=—|¤&%±†·";
+        private const string Unary = "+-~±%";
         private const int UnaryPriority = 8;
 
         /// <summary>
@@ -127,7 +127,7 @@ namespace TalviMex.Math
                 }
                 else if (Binary.IndexOf(c) >= 0)
                 {
-                    string op = c.ToString();
+                    string op = c == '·' ? "*" : c.ToString();
                     int priority = Priority(op);
                     while (stack.Count > 0 && !stack.Peek().Bracket
                         && (stack.Peek().Priority > priority || (stack.Peek().Priority == priority && !RightAssociative(op))))

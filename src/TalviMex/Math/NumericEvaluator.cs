@@ -116,6 +116,10 @@ namespace TalviMex.Math
                     double x = NumericFunctions.Real(a);
                     return new Value(x >= 0 && x <= 170 && x == System.Math.Floor(x) ? SpecialFunctions.Factorial((int)x) : SpecialFunctions.Gamma(x + 1));
                 }
+                if (op == "+")
+                    return a;
+                if (op == "~")
+                    return new Value(~NumericFunctions.Int(a));
                 throw new ArgumentException("Unknown unary operator '" + op + "'.");
             }
             Value b = Eval(args[1]);
@@ -135,10 +139,30 @@ namespace TalviMex.Math
                         return new Value(a.Number.Real / b.Number.Real);
                     return new Value(a.Number / b.Number);
                 case "^":
-                    return new Value(NumericFunctions.Power(NumericFunctions.Num(a), NumericFunctions.Num(b)));
+                    if (!a.IsMatrix)
+                        return new Value(NumericFunctions.Power(NumericFunctions.Num(a), NumericFunctions.Num(b)));
+                    int n = NumericFunctions.Int(b);
+                    if (a.Matrix.RowCount != a.Matrix.ColumnCount)
+                        throw new ArgumentException("Only a square matrix has powers, not a " + Size(a.Matrix) + " one.");
+                    return new Value((n < 0 ? a.Matrix.Inverse() : a.Matrix).Power(System.Math.Abs(n)));
                 case "≡":
+                case "≠":
                     bool equal = a.IsMatrix ? b.IsMatrix && a.Matrix.Equals(b.Matrix) : !b.IsMatrix && a.Number == b.Number;
-                    return new Value(equal ? 1 : 0);
+                    return new Value(equal == (op == "≡") ? 1 : 0);
+                case "<":
+                case ">":
+                case "≤":
+                case "≥":
+                    double x = NumericFunctions.Real(a), y = NumericFunctions.Real(b);
+                    return new Value((op == "<" ? x < y : op == ">" ? x > y : op == "≤" ? x <= y : x >= y) ? 1 : 0);
+                case "|":
+                    return new Value(NumericFunctions.Int(a) | NumericFunctions.Int(b));
+                case "¤":
+                    return new Value(NumericFunctions.Int(a) ^ NumericFunctions.Int(b));
+                case "&":
+                    return new Value(NumericFunctions.Int(a) & NumericFunctions.Int(b));
+                case "%":
+                    return new Value(NumericFunctions.Real(a) % NumericFunctions.Real(b));
             }
             throw new ArgumentException("Unknown operator '" + op + "'.");
         }
