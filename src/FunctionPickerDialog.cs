@@ -357,6 +357,7 @@ public sealed partial class FunctionPickerDialog : System.Windows.Forms.Form
             dfn = obj[fi.lineId, 1]; //definition
         }
 
+        Image oldImage = ptb.BackgroundImage;
         // Any failure while parsing, evaluating or drawing clears the preview instead of letting
         // the exception escape the selection event.
         try
@@ -402,6 +403,7 @@ public sealed partial class FunctionPickerDialog : System.Windows.Forms.Form
         {
             ptb.BackgroundImage = null;
         }
+        oldImage?.Dispose();
     }
 
     /// <summary>

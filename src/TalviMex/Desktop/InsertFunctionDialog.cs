@@ -411,6 +411,7 @@ namespace TalviMex.Desktop
                 append = examples[item.ExampleIndex, 1];
             }
             
+            Image oldImage = exampleImage.BackgroundImage;
             try
             {
                 // An empty or null argument list is replaced with "#" so that the parser still
@@ -448,6 +449,7 @@ namespace TalviMex.Desktop
             {
                 exampleImage.BackgroundImage = null;
             }
+            oldImage?.Dispose();
         }
 
         #region WindowsFormsDesign

@@ -196,7 +196,9 @@ namespace TalviMex.Desktop {
 					break;
 			}
 			textBox1.Text = displayText;
+			Image oldImage = exampleImage.BackgroundImage;
 			exampleImage.BackgroundImage = mRegion.DrawToBitmap();
+			oldImage?.Dispose();
 		}
 
 		// buttons
