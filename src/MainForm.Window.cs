@@ -90,22 +90,17 @@ public sealed partial class MainForm
 
     public sealed partial class ItemRecord
     {
-        public string zf;
-        public string zg;
-        public int zh;
-        public int zi;
-
-        public string FuncName { get { return zf; } }
-        public string Expression { get { return zg; } }
-        public int NumParam { get { return zh; } }
-        public int lineId { get { return zi; } }
+        public string FuncName;
+        public string Expression;
+        public int NumParam;
+        public int lineId;
 
         /// <summary>
         /// The text a list shows for the entry: its name.
         /// </summary>
-        public string zk()
+        public string DisplayText()
         {
-            return zf;
+            return FuncName;
         }
     }
 }

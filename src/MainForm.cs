@@ -5,22 +5,22 @@ public sealed partial class MainForm : System.Windows.Forms.Form
     public sealed partial class ItemRecord
     {
         /// <summary>
-        /// Lists show entries through ToString, so the text an entry displays comes from zk.
+        /// Lists show entries through ToString, so the text an entry displays comes from DisplayText.
         /// </summary>
         public override string ToString()
         {
-            return zk();
+            return DisplayText();
         }
 
         /// <summary>
-        /// The constructor keeps all four arguments as given in zf, zg, zh and zi.
+        /// The constructor keeps all four arguments as given in FuncName, Expression, NumParam and lineId.
         /// </summary>
-        public ItemRecord(string text, string detail, int first, int second)
+        public ItemRecord(string funcName, string expression, int numParam, int row)
         {
-            zf = text;
-            zg = detail;
-            zh = first;
-            zi = second;
+            FuncName = funcName;
+            Expression = expression;
+            NumParam = numParam;
+            lineId = row;
         }
     }
 }
