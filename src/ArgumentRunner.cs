@@ -17,7 +17,7 @@ internal class ArgumentRunner
             {
                 Term[] terms = Converter.ToTerms(expression);
                 Store store = new Store();
-                Term[] result = Decision.NumericCalculation(terms, ref store).obj.ToTerms(GlobalParams.DecimalPlaces, GlobalParams.ExponentialThreshold, store.FractionsTypeNumeric);
+                Term[] result = Decision.NumericCalculation(terms, ref store).Value.ToTerms(GlobalParams.DecimalPlaces, GlobalParams.ExponentialThreshold, store.FractionsTypeNumeric);
                 Console.WriteLine(Converter.ToText(terms) + " = " + Converter.ToText(result));
             }
             catch (Exception e)

@@ -384,7 +384,7 @@ public sealed partial class FunctionPickerDialog : System.Windows.Forms.Form
                 // Both evaluating branches assign Terms and call PrePainter before UpdateResult is
                 // given the computed result.
                 rb.PrePainter();
-                rb.UpdateResult(Decision.NumericCalculation(clp, ref eq).obj.ToTerms(GlobalParams.DecimalPlaces, GlobalParams.ExponentialThreshold));
+                rb.UpdateResult(Decision.NumericCalculation(clp, ref eq).Value.ToTerms(GlobalParams.DecimalPlaces, GlobalParams.ExponentialThreshold));
             }
             else if (dfn == Res(1904693941))
             {

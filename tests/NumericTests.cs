@@ -15,7 +15,7 @@ namespace TalviMex.Tests
         private static Value Calc(string text)
         {
             Store store = new Store();
-            return Decision.NumericCalculation(Converter.ToTerms(text), ref store).obj;
+            return Decision.NumericCalculation(Converter.ToTerms(text), ref store).Value;
         }
 
         private static string Eval(string text)

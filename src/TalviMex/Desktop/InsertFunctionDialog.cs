@@ -430,7 +430,7 @@ namespace TalviMex.Desktop
                 {
                     // Numeric previews always render the result as decimal fractions, whatever
                     // fraction type the context uses for the calculation itself.
-                    math.Action(terms, Decision.NumericCalculation(terms, ref actionContext).obj.ToTerms(GlobalParams.DecimalPlaces, GlobalParams.ExponentialThreshold, FractionsType.Decimal),
+                    math.Action(terms, Decision.NumericCalculation(terms, ref actionContext).Value.ToTerms(GlobalParams.DecimalPlaces, GlobalParams.ExponentialThreshold, FractionsType.Decimal),
                         Control.CalculateType.Numeric);
                 }
                 else if (append == "—")

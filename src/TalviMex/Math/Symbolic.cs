@@ -267,7 +267,7 @@ namespace TalviMex.Math
                 List<Term> terms = new List<Term>();
                 n.ToTerms(terms);
                 Store context = store;
-                Value result = Decision.NumericCalculation(terms.ToArray(), ref context).obj;
+                Value result = Decision.NumericCalculation(terms.ToArray(), ref context).Value;
                 value = result.Number.Real;
                 return !result.IsMatrix && System.Math.Abs(result.Number.Imaginary) <= 1e-12 * System.Math.Max(1, System.Math.Abs(value));
             }

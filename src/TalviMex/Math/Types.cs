@@ -42,11 +42,11 @@ namespace TalviMex.Math
     /// </summary>
     public class Result
     {
-        public Value obj;
+        public Value Value;
 
         public Result(Value value)
         {
-            obj = value;
+            Value = value;
         }
     }
 }
