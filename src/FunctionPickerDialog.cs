@@ -13,8 +13,8 @@ using FunctionEntry = MainForm.ItemRecord;
 /// </summary>
 public sealed partial class FunctionPickerDialog : System.Windows.Forms.Form
 {
-    string[,] obj;
-    MathRegion rb;
+    string[,] catDef;
+    MathRegion math;
 
     private System.ComponentModel.IContainer components;
 
@@ -40,7 +40,7 @@ public sealed partial class FunctionPickerDialog : System.Windows.Forms.Form
         // symbolic evaluation of the preview, or else text appended after the call. Rows that are
         // never assigned (1, 45, 63, 73, 77) stay null, and their argument text falls back to the
         // default in lb_SelectedIndexChanged.
-        string[,] catDef = new string[98, 2];
+        catDef = new string[98, 2];
 
         catDef[0, 0] = Args(1904695895, 1904695969); catDef[0, 1] = Res(1904693941);
         catDef[2, 0] = Res(1904695977); catDef[2, 1] = Res(1904693941);
@@ -202,16 +202,15 @@ public sealed partial class FunctionPickerDialog : System.Windows.Forms.Form
         catDef[97, 0] = MatArgs(1904690189, 1904695952, 1904693883, 1904693827, 1904696030);
         catDef[97, 1] = Res(1904693970);
 
-        obj = catDef;
         // A single MathRegion is configured once with system colors and reused to render every
         // preview.
-        rb = new TalviMex.Control.MathRegion();
-        rb.FontHeight = 10;
-        rb.TextColor = SystemColors.WindowText;
-        rb.SelectedTextColor = SystemColors.HighlightText;
-        rb.BackColor = SystemColors.Window;
-        rb.SelectedBackColor = SystemColors.Highlight;
-        rb.WarningColor = Color.Red;
+        math = new TalviMex.Control.MathRegion();
+        math.FontHeight = 10;
+        math.TextColor = SystemColors.WindowText;
+        math.SelectedTextColor = SystemColors.HighlightText;
+        math.BackColor = SystemColors.Window;
+        math.SelectedBackColor = SystemColors.Highlight;
+        math.WarningColor = Color.Red;
 
         InitializeComponent();
 
@@ -267,14 +266,14 @@ public sealed partial class FunctionPickerDialog : System.Windows.Forms.Form
 
     public string BuildSignature()
     {
-        FunctionEntry fi = (FunctionEntry)(lb.Items[lb.SelectedIndex]);
+        FunctionEntry entry = (FunctionEntry)(lb.Items[lb.SelectedIndex]);
 
         // The template is the function name and the opening token, followed by NumParam - 1
         // separators, leaving empty argument slots. For example, NumParam 3 yields the name, the
         // opening token and two separators, while NumParam 0 or 1 yields none. A valid selection
         // is required, because an index of -1 makes the Items lookup throw.
-        string str = string.Concat(fi.FuncName, Res(1904693699));
-        for (int i = 1; i < fi.NumParam; i++)
+        string str = string.Concat(entry.FuncName, Res(1904693699));
+        for (int i = 1; i < entry.NumParam; i++)
             str += GlobalParams.ArgumentsSeparator;
         return str;
     }
@@ -329,32 +328,32 @@ public sealed partial class FunctionPickerDialog : System.Windows.Forms.Form
         if (lb.Items.Count == 0 || lb.SelectedIndex == -1)
             return;
 
-        FunctionEntry fi = (FunctionEntry)(lb.Items[lb.SelectedIndex]);
+        FunctionEntry entry = (FunctionEntry)(lb.Items[lb.SelectedIndex]);
         //expression
-        tbF.Text = fi.Expression;
+        tbF.Text = entry.Expression;
 
-        string nvk = string.Empty;
-        string dfn = string.Empty;
+        string arguments = string.Empty;
+        string definition = string.Empty;
 
-        int it;
+        int i;
         // A lineId of -1 means the entry has no table row, so placeholder arguments are generated
         // instead. For example, with NumParam 3 the loop builds prefix1, prefix2 and prefix3
         // joined by the separator. TrimEnd then removes the trailing separator. With NumParam 0
         // the result stays empty and the fallback below applies.
-        if (fi.lineId == -1)
+        if (entry.lineId == -1)
         {
-            for (it = 0; it < fi.NumParam; it++)
+            for (i = 0; i < entry.NumParam; i++)
             {
-                nvk = nvk + Res(1904690196) + (it + 1) + GlobalParams.ArgumentsSeparator;
+                arguments = arguments + Res(1904690196) + (i + 1) + GlobalParams.ArgumentsSeparator;
             }
-            nvk = nvk.TrimEnd(GlobalParams.ArgumentsSeparator);
+            arguments = arguments.TrimEnd(GlobalParams.ArgumentsSeparator);
 
-            dfn = string.Empty;
+            definition = string.Empty;
         }
         else
         {
-            nvk = obj[fi.lineId, 0];
-            dfn = obj[fi.lineId, 1]; //definition
+            arguments = catDef[entry.lineId, 0];
+            definition = catDef[entry.lineId, 1];
         }
 
         Image oldImage = ptb.BackgroundImage;
@@ -364,40 +363,40 @@ public sealed partial class FunctionPickerDialog : System.Windows.Forms.Form
         {
             // This covers a generated list that is empty and a table row that was never assigned
             // (null).
-            if (nvk == "" || nvk == null)
-                nvk = Res(1904690206);
-            Term[] clp = Converter.ToTerms(fi.FuncName + Res(1904693699) + nvk + Res(1904702646));
+            if (arguments == "" || arguments == null)
+                arguments = Res(1904690206);
+            Term[] terms = Converter.ToTerms(entry.FuncName + Res(1904693699) + arguments + Res(1904702646));
 
-            Store eq = new Store();
+            Store store = new Store();
             // The worksheet's fraction setting is copied so the preview result is formatted the
             // same way as in a document.
-            eq.FractionsTypeNumeric = GlobalParams.FractionsTypeNumeric;
+            store.FractionsTypeNumeric = GlobalParams.FractionsTypeNumeric;
 
             // Column 1 is compared with the same resource keys used to fill the table: 1904693970
             // selects numeric evaluation and 1904693941 selects symbolic. Any other value,
             // including string.Empty in rows 40, 72, 74 and 75, is appended as plain text after
             // the call and is not evaluated.
-            if (dfn == Res(1904693970))
+            if (definition == Res(1904693970))
             {
-                rb.Optimization = OptimizationType.Numbers;
-                rb.Terms = clp;
+                math.Optimization = OptimizationType.Numbers;
+                math.Terms = terms;
                 // Both evaluating branches assign Terms and call PrePainter before UpdateResult is
                 // given the computed result.
-                rb.PrePainter();
-                rb.UpdateResult(Decision.NumericCalculation(clp, ref eq).Value.ToTerms(GlobalParams.DecimalPlaces, GlobalParams.ExponentialThreshold));
+                math.PrePainter();
+                math.UpdateResult(Decision.NumericCalculation(terms, ref store).Value.ToTerms(GlobalParams.DecimalPlaces, GlobalParams.ExponentialThreshold));
             }
-            else if (dfn == Res(1904693941))
+            else if (definition == Res(1904693941))
             {
-                rb.Optimization = OptimizationType.Symbolics;
-                rb.Terms = clp;
-                rb.PrePainter();
-                rb.UpdateResult(Decision.SymbolicCalculation(clp, ref eq));
+                math.Optimization = OptimizationType.Symbolics;
+                math.Terms = terms;
+                math.PrePainter();
+                math.UpdateResult(Decision.SymbolicCalculation(terms, ref store));
             }
             else
             {
-                rb.Terms = Converter.ToTerms(fi.FuncName + Res(1904693699) + nvk + Res(1904702646) + dfn);
+                math.Terms = Converter.ToTerms(entry.FuncName + Res(1904693699) + arguments + Res(1904702646) + definition);
             }
-            ptb.BackgroundImage = rb.DrawToBitmap();
+            ptb.BackgroundImage = math.DrawToBitmap();
         }
         catch
         {
@@ -418,7 +417,6 @@ public sealed partial class FunctionPickerDialog : System.Windows.Forms.Form
             return;
         }
         btnN_Click(null, null);
-        return;
     }
 
     private void btnN_Click(object sender, EventArgs e)
