@@ -382,7 +382,7 @@ namespace TalviMex.Desktop
             }
         }
 
-        private void listBox1_SelectedIndexChanged(object sender, EventArgs e)
+        private void listBoxFunctions_SelectedIndexChanged(object sender, EventArgs e)
         {
             // The handler also fires while the function list is being refilled or cleared, when no
             // item may be selected.
@@ -511,7 +511,7 @@ namespace TalviMex.Desktop
             this.listBoxFunctions.Name = "listBoxFunctions";
             this.listBoxFunctions.Size = new System.Drawing.Size(169, 108);
             this.listBoxFunctions.TabIndex = 0;
-            this.listBoxFunctions.SelectedIndexChanged += new System.EventHandler(this.listBox1_SelectedIndexChanged);
+            this.listBoxFunctions.SelectedIndexChanged += new System.EventHandler(this.listBoxFunctions_SelectedIndexChanged);
             this.listBoxFunctions.DoubleClick += new System.EventHandler(this.buttonInsert_Click);
             // 
             // listBox2
